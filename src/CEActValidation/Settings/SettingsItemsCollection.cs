@@ -31,11 +31,7 @@ namespace CEActValidation.Settings
 
         public static void ReplaceItemGlobal(T item)
         {
-            int index = items.FindIndex(p => p.Id == item.Id);
-            if (index < 0)
-                items.Add(item);
-            else
-                items[index] = item;
+            items[items.FindIndex(p => p.Id == item.Id)] = item;
         }
     }
 
