@@ -55,7 +55,7 @@ namespace CEActCondition
 
                         if (er != null)
                         {
-                            var val = ObjectCopier.Clone(er as ExtractionResult);
+                            var val = ObjectCopier.Clone(er);
 
                             if (!string.IsNullOrWhiteSpace(val.Value))
                             {

@@ -168,7 +168,7 @@ namespace CEActCondition.Settings
         }
         public bool HasValidationRuleId(Guid id)
         {
-            if (FlowConditionTypeObject as FlowConditionTypeField is FlowConditionTypeField f)
+            if (FlowConditionTypeObject is FlowConditionTypeField f)
                 return f.ValidationRuleId == id;
 
             return false;
@@ -176,7 +176,7 @@ namespace CEActCondition.Settings
 
         public bool HasFormatterId(Guid id)
         {
-            if (FlowConditionTypeObject as FlowConditionTypeField is FlowConditionTypeField f)
+            if (FlowConditionTypeObject is FlowConditionTypeField f)
                 return f.FormatterId == id;
 
             return false;
@@ -184,7 +184,7 @@ namespace CEActCondition.Settings
 
         public void ReplaceValidationRuleId(Guid oldId, Guid newId)
         {
-            if (FlowConditionTypeObject as FlowConditionTypeField is FlowConditionTypeField f)
+            if (FlowConditionTypeObject is FlowConditionTypeField f)
             {
                 if (f.ValidationRuleId == oldId)
                     f.ValidationRuleId = newId;
@@ -193,7 +193,7 @@ namespace CEActCondition.Settings
 
         public void ReplaceFormatterId(Guid oldId, Guid newId)
         {
-            if (FlowConditionTypeObject as FlowConditionTypeField is FlowConditionTypeField f)
+            if (FlowConditionTypeObject is FlowConditionTypeField f)
             {
                 if (f.FormatterId == oldId)
                     f.FormatterId = newId;
