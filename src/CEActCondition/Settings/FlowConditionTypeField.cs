@@ -27,7 +27,7 @@ namespace CEActCondition.Settings
                 if (StoredValidationRule != null)
                     return StoredValidationRule;
                 
-                if ((validationRuleId == null) || validationRuleId.Equals(new Guid()))
+                if (validationRuleId.Equals(new Guid()))
                     return null;
 
                 return ValidationRulesCollection.GetItem(validationRuleId);
@@ -55,7 +55,7 @@ namespace CEActCondition.Settings
                 if (StoredFieldFormatter != null)
                     return StoredFieldFormatter;
 
-                if ((formatterId == null) || formatterId.Equals(new Guid()))
+                if (formatterId.Equals(new Guid()))
                     return null;
 
                 return FieldFormattersCollection.GetItem(formatterId);
