@@ -24,10 +24,8 @@ namespace CEActCondition
 			this.ct = ct;
 
 		}
-		public Guid Execute(IDocumentProcess docProcess, FlowConditionSettings iSettings, IFieldPopulator pop)
+		public Guid Execute(IDocumentProcess docProcess, FlowConditionSettings settings, IFieldPopulator pop)
 		{
-            FlowConditionSettings settings = iSettings;
-
 			foreach (var route in settings.Routes)
             {
                 if (IsMatch(route, docProcess, settings))
