@@ -42,13 +42,13 @@ namespace CEActCondition.Settings
             xn.InnerText = Description;
             xnMain.AppendChild(xn);
 
-            XmlElement xnWf = xml.CreateElement("Routes");
+            XmlElement xnRoutes = xml.CreateElement("Routes");
             foreach (var route in Routes)
             {
-                xnWf.AppendChild(route.SaveToXml(xml));
+                xnRoutes.AppendChild(route.SaveToXml(xml));
             }
 
-            xnMain.AppendChild(xnWf);
+            xnMain.AppendChild(xnRoutes);
 
             return xnMain;
         }
