@@ -4,7 +4,6 @@ using CECommon.Interfaces;
 using System.Threading;
 using System;
 using CEActCondition.Settings;
-using CEActExtraction.Settings;
 using CECommon;
 using CEScriptObjects;
 using CECommon.Settings;
